@@ -143,6 +143,7 @@ namespace MPMusicVids
                 if (stop)
                     break;
 
+                String searched = file[0];
                 while (!done & !artistStack.Contains(file[0]))
                 {
                     artistStack.Push(file[0]);
@@ -230,6 +231,12 @@ namespace MPMusicVids
                             }
                         }
                     }
+                    // A new search term renamed the file's artist: the other files of the name
+                    // searched find it through artistLookup.
+                    if (searched != file[0])
+                    {
+                        artistLookup[searched] = file[0];
+                    }
                 }
                 int artistInt2 = 0;
                 // The artist may still be awaiting a choice in another worker. In that case the
@@ -276,8 +283,8 @@ namespace MPMusicVids
                     this.SetText(String.Format("Adding {0} to database", file[1]));
                     dm.addSong(artistInt2.ToString(), file[2], file[1], "XXXX", thumbFile);
                     // Arguments are ordered max, min, value. current counts stored songs against
-                    // max.
-                    this.updateProgress(max, 0, current++);
+                    // max, this one included.
+                    this.updateProgress(max, 0, ++current);
                 }
             }
             this.SetText("Thread has stopped.");

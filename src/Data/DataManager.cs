@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using MediaPortal.Configuration;
+using Microsoft.Data.Sqlite;
+
+namespace MPMusicVids.Data
+{
+    /// <summary>
+    /// Stores artists and videos in the plug-in's database and reads the settings file. Every call
+    /// holds one lock, so the scan's workers can call it at once.
+    /// </summary>
+    public class DataManager
+    {
+        private readonly object padlock = new object();
+
+        /// <summary>
+        /// Opens the database, creating its tables when they are missing.
+        /// </summary>
+        private SqliteConnection open()
+        {
+            SqliteConnection conn = new SqliteConnection("Data Source=" + Config.GetFile(Config.Dir.Database, "MusicVids.db3"));
+            conn.Open();
+            execute(conn, "CREATE TABLE IF NOT EXISTS artists (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, bio TEXT, image TEXT);" +
+                          "CREATE TABLE IF NOT EXISTS videos (id INTEGER PRIMARY KEY AUTOINCREMENT, artist INTEGER, path TEXT, title TEXT, year TEXT, thumb TEXT)");
+            return conn;
+        }
+
+        /// <summary>
+        /// Runs sql with its values as parameters $0, $1, ... and returns the first column of the
+        /// first row, or the number of rows written when there is none.
+        /// </summary>
+        private object execute(SqliteConnection conn, string sql, params object[] values)
+        {
+            using (SqliteCommand cmd = conn.CreateCommand())
+            {
+                cmd.CommandText = sql;
+                for (int i = 0; i < values.Length; i++)
+                {
+                    cmd.Parameters.AddWithValue("$" + i, values[i]);
+                }
+                using (SqliteDataReader reader = cmd.ExecuteReader())
+                {
+                    return reader.Read() ? reader.GetValue(0) : reader.RecordsAffected;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Stores an artist and returns its id. An artist already stored under that name keeps its id.
+        /// </summary>
+        public int addArtist(string name, string bio, string image)
+        {
+            lock (padlock)
+            {
+                using (SqliteConnection conn = open())
+                {
+                    object id = execute(conn, "SELECT id FROM artists WHERE name = $0", name);
+                    if (id is long)
+                    {
+                        return (int)(long)id;
+                    }
+                    return (int)(long)execute(conn, "INSERT INTO artists (name, bio, image) VALUES ($0, $1, $2); SELECT last_insert_rowid()", name, bio, image);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes an artist over the row with its ID. Returns the number of rows written.
+        /// </summary>
+        public int addArtist(Artist artist)
+        {
+            lock (padlock)
+            {
+                using (SqliteConnection conn = open())
+                {
+                    return (int)execute(conn, "UPDATE artists SET name = $0, bio = $1, image = $2 WHERE id = $3",
+                                        artist.Name, artist.Bio, artist.Image, artist.ID);
+                }
+            }
+        }
+
+        /// <summary>
+        /// True when a video with that path is stored.
+        /// </summary>
+        public bool Contains(string path)
+        {
+            lock (padlock)
+            {
+                using (SqliteConnection conn = open())
+                {
+                    return (long)execute(conn, "SELECT COUNT(*) FROM videos WHERE path = $0", path) > 0;
+                }
+            }
+        }
+
+        public void addSong(string artistId, string path, string title, string year, string thumb)
+        {
+            lock (padlock)
+            {
+                using (SqliteConnection conn = open())
+                {
+                    execute(conn, "INSERT INTO videos (artist, path, title, year, thumb) VALUES ($0, $1, $2, $3, $4)",
+                            artistId, path, title, year, thumb);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Removes the videos whose file is gone, then the artists left with no video.
+        /// </summary>
+        /// <returns>What was removed</returns>
+        public string cleanUp()
+        {
+            lock (padlock)
+            {
+                using (SqliteConnection conn = open())
+                {
+                    List<string> gone = new List<string>();
+                    using (SqliteCommand cmd = conn.CreateCommand())
+                    {
+                        cmd.CommandText = "SELECT path FROM videos";
+                        using (SqliteDataReader reader = cmd.ExecuteReader())
+                        {
+                            while (reader.Read())
+                            {
+                                if (!File.Exists(reader.GetString(0)))
+                                {
+                                    gone.Add(reader.GetString(0));
+                                }
+                            }
+                        }
+                    }
+                    foreach (string path in gone)
+                    {
+                        execute(conn, "DELETE FROM videos WHERE path = $0", path);
+                    }
+                    int artists = (int)execute(conn, "DELETE FROM artists WHERE id NOT IN (SELECT artist FROM videos)");
+                    return "Removed " + gone.Count + " missing videos and " + artists + " artists with no videos";
+                }
+            }
+        }
+
+        /// <summary>
+        /// The stored artists, by name.
+        /// </summary>
+        public List<Artist> getArtists()
+        {
+            lock (padlock)
+            {
+                using (SqliteConnection conn = open())
+                using (SqliteCommand cmd = conn.CreateCommand())
+                {
+                    cmd.CommandText = "SELECT id, name, bio, image FROM artists ORDER BY name";
+                    List<Artist> artists = new List<Artist>();
+                    using (SqliteDataReader reader = cmd.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            artists.Add(new Artist(reader.GetInt32(0), reader.GetString(1), reader.GetString(2), reader.GetString(3)));
+                        }
+                    }
+                    return artists;
+                }
+            }
+        }
+
+        #region Settings
+        /// <summary>
+        /// Reads one value from the settings file Config/MusicVids.xml.
+        /// </summary>
+        private string setting(string name)
+        {
+            XmlDocument settings = new XmlDocument();
+            settings.Load(Config.GetFile(Config.Dir.Config, "MusicVids.xml"));
+            return settings.DocumentElement[name].InnerText.Trim();
+        }
+
+        /// <summary>Watch folders, ';' between them</summary>
+        public string getFolders() { return setting("folders"); }
+        /// <summary>Video extensions, ';' between them</summary>
+        public string getExtensions() { return setting("extensions"); }
+        /// <summary>Seconds into a video where its thumbnail is taken</summary>
+        public string getSeconds() { return setting("seconds"); }
+        public string getFFMPEG() { return setting("ffmpeg"); }
+        /// <summary>The artist search service's URL</summary>
+        public string getURL() { return setting("url"); }
+        /// <summary>The artist search service's API key</summary>
+        public string getKey() { return setting("key"); }
+        #endregion
+    }
+}
