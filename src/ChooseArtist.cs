@@ -49,20 +49,20 @@ namespace MPMusicVids
         }
         useButton.Location = new System.Drawing.Point(194, top + 72);
         useButton.Name = "useButton";
-        useButton.Size = new System.Drawing.Size(95, 20);
+        useButton.Size = new System.Drawing.Size(95, 23);
         useButton.Text = "Use selected";
         useButton.UseVisualStyleBackColor = true;
         useButton.Click += new System.EventHandler(useButton_Click);
         Controls.Add(mtchList);
         Controls.Add(useButton);
-        top += 96;
+        top += 99;
       }
       searchText.Location = new System.Drawing.Point(3, top);
       searchText.Name = "searchText";
       searchText.Size = new System.Drawing.Size(223, 20);
       srchButton.Location = new System.Drawing.Point(232, top);
       srchButton.Name = "srchButton";
-      srchButton.Size = new System.Drawing.Size(57, 20);
+      srchButton.Size = new System.Drawing.Size(57, 23);
       srchButton.Text = "Search";
       srchButton.UseVisualStyleBackColor = true;
       srchButton.Click += new System.EventHandler(srchButton_Click);
@@ -70,7 +70,7 @@ namespace MPMusicVids
       Controls.Add(searchText);
       Controls.Add(srchButton);
       Name = "ChooseArtist";
-      Size = new System.Drawing.Size(292, top + 26);
+      Size = new System.Drawing.Size(292, top + 29);
       ResumeLayout(false);
     }
 

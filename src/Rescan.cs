@@ -100,9 +100,10 @@ namespace MPMusicVids
                 {
                     Directory.CreateDirectory(Config.GetFile(Config.Dir.Plugins, "Music Vids\\Thumbs\\"));
                 }
-                // Loading runs off the UI thread so the constructor returns and the form can show.
-                // button2 stays disabled until every worker has finished.
-                new Thread(this.loadFiles).Start();
+                // Loading runs off the UI thread, started once the form is shown so that its
+                // controls have handles to Invoke on. button2 stays disabled until every worker
+                // has finished.
+                this.Shown += delegate { new Thread(this.loadFiles).Start(); };
                 button2.Enabled = false;
             }
             catch (Exception exc)
