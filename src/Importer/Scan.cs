@@ -18,16 +18,15 @@ namespace MPMusicVids.Importer
         public static Stack getStack()
         {
             DataManager dm = MusicVidsMain.dm;
-            string extensions = dm.getExtensions().ToUpperInvariant();
+            string[] extensions = dm.getExtensions().ToUpperInvariant().Split(';');
             Stack files = new Stack();
             foreach (string folder in dm.getFolders().Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 foreach (string path in Directory.GetFiles(folder.Trim(), "*", SearchOption.AllDirectories))
                 {
-                    string extension = Path.GetExtension(path).ToUpperInvariant();
                     string name = Path.GetFileNameWithoutExtension(path);
                     int dash = name.IndexOf(" - ");
-                    if (Array.IndexOf(extensions.Split(';'), extension) >= 0 && dash > 0)
+                    if (Array.IndexOf(extensions, Path.GetExtension(path).ToUpperInvariant()) >= 0 && dash > 0)
                     {
                         files.Push(new string[] { name.Substring(0, dash).Trim(), name.Substring(dash + 3).Trim(), path });
                     }
