@@ -16,15 +16,27 @@ namespace MPMusicVids.Data
         private readonly object padlock = new object();
 
         /// <summary>
-        /// Opens the database, creating its tables when they are missing.
+        /// Creates the database's tables when they are missing.
         /// </summary>
-        private SqliteConnection open()
+        public DataManager()
         {
-            SqliteConnection conn = new SqliteConnection("Data Source=" + Config.GetFile(Config.Dir.Database, "MusicVids.db3"));
-            conn.Open();
-            execute(conn, "CREATE TABLE IF NOT EXISTS artists (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, bio TEXT, image TEXT);" +
-                          "CREATE TABLE IF NOT EXISTS videos (id INTEGER PRIMARY KEY AUTOINCREMENT, artist INTEGER, path TEXT, title TEXT, year TEXT, thumb TEXT)");
-            return conn;
+            run(conn => execute(conn, "CREATE TABLE IF NOT EXISTS artists (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, bio TEXT, image TEXT);" +
+                                      "CREATE TABLE IF NOT EXISTS videos (id INTEGER PRIMARY KEY AUTOINCREMENT, artist INTEGER, path TEXT, title TEXT, year TEXT, thumb TEXT)"));
+        }
+
+        /// <summary>
+        /// Runs work on an open connection to the database, one call at a time.
+        /// </summary>
+        private T run<T>(Func<SqliteConnection, T> work)
+        {
+            lock (padlock)
+            {
+                using (SqliteConnection conn = new SqliteConnection("Data Source=" + Config.GetFile(Config.Dir.Database, "MusicVids.db3")))
+                {
+                    conn.Open();
+                    return work(conn);
+                }
+            }
         }
 
         /// <summary>
@@ -52,18 +64,15 @@ namespace MPMusicVids.Data
         /// </summary>
         public int addArtist(string name, string bio, string image)
         {
-            lock (padlock)
+            return run(conn =>
             {
-                using (SqliteConnection conn = open())
+                object id = execute(conn, "SELECT id FROM artists WHERE name = $0", name);
+                if (id is long)
                 {
-                    object id = execute(conn, "SELECT id FROM artists WHERE name = $0", name);
-                    if (id is long)
-                    {
-                        return (int)(long)id;
-                    }
-                    return (int)(long)execute(conn, "INSERT INTO artists (name, bio, image) VALUES ($0, $1, $2); SELECT last_insert_rowid()", name, bio, image);
+                    return (int)(long)id;
                 }
-            }
+                return (int)(long)execute(conn, "INSERT INTO artists (name, bio, image) VALUES ($0, $1, $2); SELECT last_insert_rowid()", name, bio, image);
+            });
         }
 
         /// <summary>
@@ -71,14 +80,8 @@ namespace MPMusicVids.Data
         /// </summary>
         public int addArtist(Artist artist)
         {
-            lock (padlock)
-            {
-                using (SqliteConnection conn = open())
-                {
-                    return (int)execute(conn, "UPDATE artists SET name = $0, bio = $1, image = $2 WHERE id = $3",
-                                        artist.Name, artist.Bio, artist.Image, artist.ID);
-                }
-            }
+            return run(conn => (int)execute(conn, "UPDATE artists SET name = $0, bio = $1, image = $2 WHERE id = $3",
+                                             artist.Name, artist.Bio, artist.Image, artist.ID));
         }
 
         /// <summary>
@@ -86,25 +89,13 @@ namespace MPMusicVids.Data
         /// </summary>
         public bool Contains(string path)
         {
-            lock (padlock)
-            {
-                using (SqliteConnection conn = open())
-                {
-                    return (long)execute(conn, "SELECT COUNT(*) FROM videos WHERE path = $0", path) > 0;
-                }
-            }
+            return run(conn => (long)execute(conn, "SELECT COUNT(*) FROM videos WHERE path = $0", path) > 0);
         }
 
         public void addSong(string artistId, string path, string title, string year, string thumb)
         {
-            lock (padlock)
-            {
-                using (SqliteConnection conn = open())
-                {
-                    execute(conn, "INSERT INTO videos (artist, path, title, year, thumb) VALUES ($0, $1, $2, $3, $4)",
-                            artistId, path, title, year, thumb);
-                }
-            }
+            run(conn => execute(conn, "INSERT INTO videos (artist, path, title, year, thumb) VALUES ($0, $1, $2, $3, $4)",
+                                artistId, path, title, year, thumb));
         }
 
         /// <summary>
@@ -113,33 +104,30 @@ namespace MPMusicVids.Data
         /// <returns>What was removed</returns>
         public string cleanUp()
         {
-            lock (padlock)
+            return run(conn =>
             {
-                using (SqliteConnection conn = open())
+                List<string> gone = new List<string>();
+                using (SqliteCommand cmd = conn.CreateCommand())
                 {
-                    List<string> gone = new List<string>();
-                    using (SqliteCommand cmd = conn.CreateCommand())
+                    cmd.CommandText = "SELECT path FROM videos";
+                    using (SqliteDataReader reader = cmd.ExecuteReader())
                     {
-                        cmd.CommandText = "SELECT path FROM videos";
-                        using (SqliteDataReader reader = cmd.ExecuteReader())
+                        while (reader.Read())
                         {
-                            while (reader.Read())
+                            if (!File.Exists(reader.GetString(0)))
                             {
-                                if (!File.Exists(reader.GetString(0)))
-                                {
-                                    gone.Add(reader.GetString(0));
-                                }
+                                gone.Add(reader.GetString(0));
                             }
                         }
                     }
-                    foreach (string path in gone)
-                    {
-                        execute(conn, "DELETE FROM videos WHERE path = $0", path);
-                    }
-                    int artists = (int)execute(conn, "DELETE FROM artists WHERE id NOT IN (SELECT artist FROM videos)");
-                    return "Removed " + gone.Count + " missing videos and " + artists + " artists with no videos";
                 }
-            }
+                foreach (string path in gone)
+                {
+                    execute(conn, "DELETE FROM videos WHERE path = $0", path);
+                }
+                int artists = (int)execute(conn, "DELETE FROM artists WHERE id NOT IN (SELECT artist FROM videos)");
+                return "Removed " + gone.Count + " missing videos and " + artists + " artists with no videos";
+            });
         }
 
         /// <summary>
@@ -147,13 +135,12 @@ namespace MPMusicVids.Data
         /// </summary>
         public List<Artist> getArtists()
         {
-            lock (padlock)
+            return run(conn =>
             {
-                using (SqliteConnection conn = open())
+                List<Artist> artists = new List<Artist>();
                 using (SqliteCommand cmd = conn.CreateCommand())
                 {
                     cmd.CommandText = "SELECT id, name, bio, image FROM artists ORDER BY name";
-                    List<Artist> artists = new List<Artist>();
                     using (SqliteDataReader reader = cmd.ExecuteReader())
                     {
                         while (reader.Read())
@@ -161,9 +148,9 @@ namespace MPMusicVids.Data
                             artists.Add(new Artist(reader.GetInt32(0), reader.GetString(1), reader.GetString(2), reader.GetString(3)));
                         }
                     }
-                    return artists;
                 }
-            }
+                return artists;
+            });
         }
 
         #region Settings
