@@ -63,8 +63,8 @@ namespace MPMusicVids
         /// parsedArtists maps an artist name to the id returned by dm.addArtist. artistLookup maps
         /// a name to another name key in parsedArtists.
         /// </summary>
-        Hashtable artistLookup = new Hashtable();
-        Hashtable parsedArtists = new Hashtable();
+        Hashtable artistLookup = Hashtable.Synchronized(new Hashtable());
+        Hashtable parsedArtists = Hashtable.Synchronized(new Hashtable());
         bool stop = false;
         int i,
             max,
@@ -123,31 +123,30 @@ namespace MPMusicVids
             // name and song, [2] path used for the stored-file check and the tool input.
             while (fileQueue.Count != 0)
             {
-                String[] file = (String[])fileQueue.Pop();
+                String[] file = popFile();
                 bool done = false;
                 
-                // Files already stored are skipped. If the queue runs dry here, stop is set, and
-                // because stop is shared every worker leaves at its next check.
-                while (dm.Contains(file[2]))
+                // Files already stored are skipped. If the queue runs dry here, this worker stops;
+                // the others go on with the files put back while a choice waits.
+                while (file != null && dm.Contains(file[2]))
                 {
                     if (fileQueue.Count != 0)
                     {
-                        file = (String[])fileQueue.Pop();
+                        file = popFile();
                     }
                     else
                     {
-                        stop = true;
+                        file = null;
                         this.SetText("Nothing to do. Thread Stopped");
                         break;
                     }
                 }
-                if (stop)
+                if (stop || file == null)
                     break;
 
                 String searched = file[0];
-                while (!done & !artistStack.Contains(file[0]))
+                while (!done && claimArtist(file[0]))
                 {
-                    artistStack.Push(file[0]);
                     this.SetText("Searching Artist " + file[0]);
                     String[] artists = search.GetArtists(file[0]);
                     XmlDocument xmlDoc = new XmlDocument();
@@ -281,16 +280,17 @@ namespace MPMusicVids
                     p.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
                     p.Start();
                     System.Threading.Thread.Sleep(200);
+                    p.Dispose();
                     this.SetText(String.Format("Adding {0} to database", file[1]));
                     dm.addSong(artistInt2.ToString(), file[2], file[1], "XXXX", thumbFile);
                     // Arguments are ordered max, min, value. current counts stored songs against
                     // max, this one included.
-                    this.updateProgress(max, 0, ++current);
+                    this.updateProgress(max, 0, Interlocked.Increment(ref current));
                 }
             }
             this.SetText("Thread has stopped.");
             // Close is enabled only once all four slots read DONE.
-            threads[i++] = "DONE";
+            threads[Interlocked.Increment(ref i) - 1] = "DONE";
             if (threads[0] == "DONE" && threads[1] == "DONE" && threads[2] == "DONE" && threads[3] == "DONE")
             {
                 this.SetText("All threads completed");
@@ -315,6 +315,36 @@ namespace MPMusicVids
                 this.scanLog.Text += text + "\r\n";
                 scanLog.SelectionStart = scanLog.Text.Length;
                 scanLog.ScrollToCaret();
+            }
+        }
+
+        /// <summary>
+        /// Thread safe function to pop the next file from fileQueue
+        /// </summary>
+        /// <returns>The file, or null when the queue is empty</returns>
+        private String[] popFile()
+        {
+            // The count check and the pop hold the queue's lock together, so two workers can't
+            // both take the last file.
+            lock (fileQueue.SyncRoot)
+            {
+                return fileQueue.Count != 0 ? (String[])fileQueue.Pop() : null;
+            }
+        }
+
+        /// <summary>
+        /// Thread safe function to mark an artist searched in artistStack
+        /// </summary>
+        /// <param name="artist">Artist name</param>
+        /// <returns>True only for the first worker to meet this artist</returns>
+        private bool claimArtist(String artist)
+        {
+            lock (artistStack)
+            {
+                if (artistStack.Contains(artist))
+                    return false;
+                artistStack.Push(artist);
+                return true;
             }
         }
 

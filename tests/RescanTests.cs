@@ -88,6 +88,17 @@ namespace MPMusicVids.Tests
             }
         }
 
+        /// <summary>
+        /// Closes the Rescan form once its Close button is enabled.
+        /// </summary>
+        static bool closeWhenDone()
+        {
+            Button close = (Button)Application.OpenForms["Rescan"].Controls["button2"];
+            if (close.Enabled)
+                close.PerformClick();
+            return close.Enabled;
+        }
+
         [Fact]
         public void RescanStoresEachNewVideoOnceUnderItsArtist()
         {
@@ -123,6 +134,24 @@ namespace MPMusicVids.Tests
         }
 
         [Fact]
+        public void FilesPutBackWhileAChoiceWaitsAreStoredOnceItIsMade()
+        {
+            // The stored file lies under the waiting ones, so all four workers meet it while one waits.
+            string folder = watch("Moby - Porcelain.avi", "sub/Fat Boy Slim - Praise You.avi", "sub/Fat Boy Slim - Right Here.avi");
+            dm.addSong(dm.addArtist("Moby", "", "").ToString(), Path.Combine(folder, "Moby - Porcelain.avi"), "Porcelain", "XXXX", "");
+            UI.Run(() => new Rescan().ShowDialog(), () =>
+            {
+                Form rescan = Application.OpenForms["Rescan"];
+                if (rescan.Controls["pnlApproval"].Controls.Count == 0)
+                    return false;
+                System.Threading.Thread.Sleep(4000);
+                answer(rescan);
+                return true;
+            }, closeWhenDone);
+            Assert.All(Directory.GetFiles(folder, "*.avi", SearchOption.AllDirectories), file => Assert.True(dm.Contains(file), file));
+        }
+
+        [Fact]
         public void CancelScanStopsTheWorkersAtTheirNextCheck()
         {
             string folder = watch("Chemical Brothers - Galvanize.avi", "Chemical Brothers - Setting Sun.avi", "Chemical Brothers - Block Rockin Beats.avi");
@@ -134,14 +163,7 @@ namespace MPMusicVids.Tests
                 ((Button)rescan.Controls["button1"]).PerformClick();
                 answer(rescan);
                 return true;
-            }, () =>
-            {
-                Form rescan = Application.OpenForms["Rescan"];
-                if (!rescan.Controls["button2"].Enabled)
-                    return false;
-                ((Button)rescan.Controls["button2"]).PerformClick();
-                return true;
-            });
+            }, closeWhenDone);
             // Only the file whose artist was awaiting a choice is stored.
             Assert.Single(Directory.GetFiles(folder), dm.Contains);
         }

@@ -27,8 +27,8 @@ namespace MPMusicVids.Importer
             using (StreamReader sr = new StreamReader(response.GetResponseStream()))
             {
                 String tmp = sr.ReadToEnd();
-                // On Windows a lone "\n" becomes "\r\n".
-                tmp = tmp.Replace("\n", Environment.NewLine);
+                // On Windows a lone "\n" becomes "\r\n"; a "\r\n" stays as it is.
+                tmp = tmp.Replace("\r\n", "\n").Replace("\n", Environment.NewLine);
                 if (File.Exists(@"C:\tmp.xml"))
                 {
                     File.Delete(@"C:\tmp.xml");
