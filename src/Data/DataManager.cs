@@ -60,6 +60,26 @@ namespace MPMusicVids.Data
         }
 
         /// <summary>
+        /// Runs a query and reads each row of its answer with read.
+        /// </summary>
+        private List<T> query<T>(SqliteConnection conn, string sql, Func<SqliteDataReader, T> read)
+        {
+            List<T> rows = new List<T>();
+            using (SqliteCommand cmd = conn.CreateCommand())
+            {
+                cmd.CommandText = sql;
+                using (SqliteDataReader reader = cmd.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        rows.Add(read(reader));
+                    }
+                }
+            }
+            return rows;
+        }
+
+        /// <summary>
         /// Stores an artist and returns its id. An artist already stored under that name keeps its id.
         /// </summary>
         public int addArtist(string name, string bio, string image)
@@ -106,21 +126,7 @@ namespace MPMusicVids.Data
         {
             return run(conn =>
             {
-                List<string> gone = new List<string>();
-                using (SqliteCommand cmd = conn.CreateCommand())
-                {
-                    cmd.CommandText = "SELECT path FROM videos";
-                    using (SqliteDataReader reader = cmd.ExecuteReader())
-                    {
-                        while (reader.Read())
-                        {
-                            if (!File.Exists(reader.GetString(0)))
-                            {
-                                gone.Add(reader.GetString(0));
-                            }
-                        }
-                    }
-                }
+                List<string> gone = query(conn, "SELECT path FROM videos", reader => reader.GetString(0)).FindAll(path => !File.Exists(path));
                 foreach (string path in gone)
                 {
                     execute(conn, "DELETE FROM videos WHERE path = $0", path);
@@ -135,22 +141,8 @@ namespace MPMusicVids.Data
         /// </summary>
         public List<Artist> getArtists()
         {
-            return run(conn =>
-            {
-                List<Artist> artists = new List<Artist>();
-                using (SqliteCommand cmd = conn.CreateCommand())
-                {
-                    cmd.CommandText = "SELECT id, name, bio, image FROM artists ORDER BY name";
-                    using (SqliteDataReader reader = cmd.ExecuteReader())
-                    {
-                        while (reader.Read())
-                        {
-                            artists.Add(new Artist(reader.GetInt32(0), reader.GetString(1), reader.GetString(2), reader.GetString(3)));
-                        }
-                    }
-                }
-                return artists;
-            });
+            return run(conn => query(conn, "SELECT id, name, bio, image FROM artists ORDER BY name",
+                                     reader => new Artist(reader.GetInt32(0), reader.GetString(1), reader.GetString(2), reader.GetString(3))));
         }
 
         #region Settings
