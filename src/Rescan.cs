@@ -55,7 +55,7 @@ namespace MPMusicVids
         ArtistSearch search = new ArtistSearch();
         /// <summary>
         /// One slot per worker. It has four slots because loadFiles starts four readFiles threads,
-        /// and i is the next slot to mark.
+        /// and finishedThreads counts the slots marked.
         /// </summary>
         String[] threads = new string[4];
         String extensions;
@@ -66,7 +66,7 @@ namespace MPMusicVids
         Hashtable artistLookup = Hashtable.Synchronized(new Hashtable());
         Hashtable parsedArtists = Hashtable.Synchronized(new Hashtable());
         bool stop = false;
-        int i,
+        int finishedThreads,
             max,
             current;
         #endregion
@@ -159,9 +159,9 @@ namespace MPMusicVids
                             if (artists[0].Split(';')[0].ToUpper() == file[0].ToUpper())
                             {
                                 this.SetText("Matched artist " + file[0] + " grabbing details");
-                                string[] planetaryIDs = search.GetArtistInfo(artists[0].Split(';')[1],
-                                                                             artists[0].Split(';')[0]);
-                                int artistInt = dm.addArtist(planetaryIDs[0], planetaryIDs[1], planetaryIDs[2]);
+                                string[] artistInfo = search.GetArtistInfo(artists[0].Split(';')[1],
+                                                                           artists[0].Split(';')[0]);
+                                int artistInt = dm.addArtist(artistInfo[0], artistInfo[1], artistInfo[2]);
                                 try
                                 {
                                     // Hashtable.Add throws on a duplicate key. That is logged, and
@@ -197,9 +197,9 @@ namespace MPMusicVids
                                 {
                                     // Any other reply is an index into artists.
                                     int i = int.Parse(clicked);
-                                    String[] planetaryIDs = search.GetArtistInfo(artists[i].Split(';')[1],
-                                                                                 artists[i].Split(';')[0]);
-                                    int artistInt = dm.addArtist(planetaryIDs[0], planetaryIDs[1], planetaryIDs[2]);
+                                    String[] artistInfo = search.GetArtistInfo(artists[i].Split(';')[1],
+                                                                               artists[i].Split(';')[0]);
+                                    int artistInt = dm.addArtist(artistInfo[0], artistInfo[1], artistInfo[2]);
                                     try
                                     {
                                         parsedArtists.Add(file[0], artistInt);
@@ -238,7 +238,7 @@ namespace MPMusicVids
                         artistLookup[searched] = file[0];
                     }
                 }
-                int artistInt2 = 0;
+                int artistId = 0;
                 // The artist may still be awaiting a choice in another worker. In that case the
                 // file goes back on the queue and is tried again later.
                 if (!parsedArtists.ContainsKey(file[0]))
@@ -251,7 +251,7 @@ namespace MPMusicVids
                     {
                         try
                         {
-                            artistInt2 = (int)parsedArtists[artistLookup[file[0]]];
+                            artistId = (int)parsedArtists[artistLookup[file[0]]];
                             file[0] = (String)artistLookup[file[0]];
                         }
                         catch
@@ -263,11 +263,11 @@ namespace MPMusicVids
                 }
                 else
                 {
-                    artistInt2 = (int)parsedArtists[file[0]];
+                    artistId = (int)parsedArtists[file[0]];
                 }
-                // artistInt2 stays 0 when the file was requeued, so nothing is stored for it on
+                // artistId stays 0 when the file was requeued, so nothing is stored for it on
                 // this pass.
-                if (artistInt2 != 0)
+                if (artistId != 0)
                 {
                     this.SetText(String.Format("Grabbing thumbnail from file {0}", file[1]));
                     String thumbFile = Config.GetFile(Config.Dir.Plugins, "Music Vids\\Thumbs\\" + file[0] + " - " + file[1] + ".jpg");
@@ -282,7 +282,7 @@ namespace MPMusicVids
                     System.Threading.Thread.Sleep(200);
                     p.Dispose();
                     this.SetText(String.Format("Adding {0} to database", file[1]));
-                    dm.addSong(artistInt2.ToString(), file[2], file[1], "XXXX", thumbFile);
+                    dm.addSong(artistId.ToString(), file[2], file[1], "XXXX", thumbFile);
                     // Arguments are ordered max, min, value. current counts stored songs against
                     // max, this one included.
                     this.updateProgress(max, 0, Interlocked.Increment(ref current));
@@ -290,7 +290,7 @@ namespace MPMusicVids
             }
             this.SetText("Thread has stopped.");
             // Close is enabled only once all four slots read DONE.
-            threads[Interlocked.Increment(ref i) - 1] = "DONE";
+            threads[Interlocked.Increment(ref finishedThreads) - 1] = "DONE";
             if (threads[0] == "DONE" && threads[1] == "DONE" && threads[2] == "DONE" && threads[3] == "DONE")
             {
                 this.SetText("All threads completed");

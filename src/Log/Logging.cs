@@ -61,23 +61,23 @@ namespace MPMusicVids.Log
 
                 // prePend is a shared field, so it is set only while the lock is held.
                 prePend = DateTime.Now.ToLongTimeString() + ": ";
-                string log_ExceptionText = "";
+                string levelTag = "";
 
                 // A value outside the three defined levels leaves the tag empty.
                 switch (logType)
                 {
                     case (LogLevel.Exception):
-                        log_ExceptionText = "FATAL ERROR: ";
+                        levelTag = "FATAL ERROR: ";
                         break;
                     case (LogLevel.Warning):
-                        log_ExceptionText = "WARNING: ";
+                        levelTag = "WARNING: ";
                         break;
                     case (LogLevel.Info):
-                        log_ExceptionText = "Info: ";
+                        levelTag = "Info: ";
                         break;
                 }
 
-                writer.WriteLine(prePend + log_ExceptionText + logText);
+                writer.WriteLine(prePend + levelTag + logText);
                 writer.Close();
                 _init = false;
             }
