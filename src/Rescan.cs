@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using System.Xml;
 using MediaPortal.Configuration;
 using MPMusicVids.Data;
 using MPMusicVids.Importer;
@@ -108,7 +107,6 @@ namespace MPMusicVids
             }
             catch (Exception exc)
             {
-                Logging log = Logging.getLogger();
                 log.Append("Error Stacktrace: " + exc.StackTrace);
                 log.Append("Error Message: " + exc.Message);
             }
@@ -149,7 +147,6 @@ namespace MPMusicVids
                 {
                     this.SetText("Searching Artist " + file[0]);
                     String[] artists = search.GetArtists(file[0]);
-                    XmlDocument xmlDoc = new XmlDocument();
                     while (!done)
                     {
                         if (artists.Length != 0)
