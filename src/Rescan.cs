@@ -425,9 +425,9 @@ namespace MPMusicVids
             updateProgress(max, 0, 0);
             log.Append(tmp);
             SetText(tmp);
-            // Starts four workers one second apart. The count must match the threads array and the
-            // DONE check in readFiles.
-            for (int i = 0; i < 4; i++)
+            // Starts one worker per threads slot, one second apart. The count must match the DONE
+            // check in readFiles.
+            for (int i = 0; i < threads.Length; i++)
             {
                 new Thread(this.readFiles).Start();
                 Thread.Sleep(1000);
